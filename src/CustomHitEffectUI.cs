@@ -10,9 +10,10 @@ public class CustomHitEffectUI : MonoBehaviour {
     }
 
     /// <summary>
-    /// Fades in over 0.2s on each enable; Awake starts it transparent and non-interactive.
+    /// Fades in from transparent over 0.2s on each enable; Awake makes it non-interactive.
     /// </summary>
     void OnEnable(){
+        canvasGroup.alpha = 0f;
         canvasGroup.DOFade(1f, 0.2f);
     }
 }

@@ -41,6 +41,7 @@ public class AdsTests : EngineTest
         Assert.Contains(2, UnityPlayer.currentActivity.natives);
         ads.HideNativeAd(2);
         Assert.Empty(UnityPlayer.currentActivity.natives);
+        Assert.Equal(0, AndroidJavaObject.openReferences);
     }
 
     [Fact]

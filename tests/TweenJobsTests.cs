@@ -21,9 +21,10 @@ public class TweenJobsTests : EngineTest
         Assert.Equal(1f, effect.canvasGroup.alpha);
 
         go.SetActive(false);
-        effect.canvasGroup.alpha = 0f;
         go.SetActive(true);
-        Engine.Run(0.2f);
+        Engine.Run(0.1f);
+        Assert.InRange(effect.canvasGroup.alpha, 0.1f, 0.9f);
+        Engine.Run(0.1f);
         Assert.Equal(1f, effect.canvasGroup.alpha);
     }
 

@@ -8,11 +8,14 @@ namespace UnityEngine {
         public AndroidJavaException(string message) : base(message) { }
     }
 
-    public class AndroidJavaObject {
+    public class AndroidJavaObject : IDisposable {
+        /// <summary>Handles not yet disposed, as JNI references held until Dispose.</summary>
+        public static int openReferences;
         readonly object target;
         protected readonly Type type;
 
-        internal AndroidJavaObject(object target, Type type) { this.target = target; this.type = type; }
+        internal AndroidJavaObject(object target, Type type) { this.target = target; this.type = type; openReferences++; }
+        public void Dispose() { openReferences--; }
 
         public void Call(string methodName, params object[] args) { Invoke(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return (T)Invoke(methodName, args); }

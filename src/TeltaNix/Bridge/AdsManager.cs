@@ -39,9 +39,9 @@ namespace TeltaNix.Bridge {
         bool adsClicked;
 
         public void Initialize() {
-            AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             if (androidJavaClass != null) {
-                AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+                using AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
                 if (androidCurrentActivity != null) {
                     androidCurrentActivity.Call("initAds", JsonUtility.ToJson(data));
                 }
@@ -52,9 +52,9 @@ namespace TeltaNix.Bridge {
         /// Reports true when the activity cannot be reached.
         /// </summary>
         public bool NoAdsEnabled() {
-            AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             if (androidJavaClass != null) {
-                AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+                using AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
                 if (androidCurrentActivity != null) {
                     return androidCurrentActivity.Call<bool>("isNoAdsEnabled");
                 }
@@ -67,9 +67,9 @@ namespace TeltaNix.Bridge {
                 HideBannerAd(index);
                 return;
             }
-            AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             if (androidJavaClass != null) {
-                AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+                using AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
                 if (androidCurrentActivity != null) {
                     androidCurrentActivity.Call("showBannerAd", index);
                 }
@@ -77,9 +77,9 @@ namespace TeltaNix.Bridge {
         }
 
         public void HideBannerAd(int index = 0) {
-            AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             if (androidJavaClass != null) {
-                AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+                using AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
                 if (androidCurrentActivity != null) {
                     androidCurrentActivity.Call("hideBannerAd", index);
                 }
@@ -90,9 +90,9 @@ namespace TeltaNix.Bridge {
         /// Returns false when the activity cannot be reached.
         /// </summary>
         public bool IsBannerAdShown(int index = 0) {
-            AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             if (androidJavaClass != null) {
-                AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+                using AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
                 if (androidCurrentActivity != null) {
                     return androidCurrentActivity.Call<bool>("isBannerAdShown", index);
                 }
@@ -104,9 +104,9 @@ namespace TeltaNix.Bridge {
             if (NoAds())
                 return false;
 
-            AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             if (androidJavaClass != null) {
-                AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+                using AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
                 if (androidCurrentActivity != null) {
                     return androidCurrentActivity.Call<bool>("isInterstitialAdReady", index);
                 }
@@ -125,9 +125,9 @@ namespace TeltaNix.Bridge {
                 // one.
                 adsClicked = false;
 
-                AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                 if (androidJavaClass != null) {
-                    AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+                    using AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
                     if (androidCurrentActivity != null) {
                         androidCurrentActivity.Call("showInterstitialAd", index);
                     }
@@ -136,9 +136,9 @@ namespace TeltaNix.Bridge {
         }
 
         public bool IsRewardedVideoAdReady(int index = 0) {
-            AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             if (androidJavaClass != null) {
-                AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+                using AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
                 if (androidCurrentActivity != null) {
                     return androidCurrentActivity.Call<bool>("isRewardedVideoAdReady", index);
                 }
@@ -158,9 +158,9 @@ namespace TeltaNix.Bridge {
                 rewardPlayer = false;
                 adsClicked = false;
 
-                AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                 if (androidJavaClass != null) {
-                    AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+                    using AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
                     if (androidCurrentActivity != null) {
                         androidCurrentActivity.Call("showRewardedVideoAd", index);
                     }
@@ -174,9 +174,9 @@ namespace TeltaNix.Bridge {
                 return;
             }
 
-            AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             if (androidJavaClass != null) {
-                AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+                using AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
                 if (androidCurrentActivity != null) {
                     androidCurrentActivity.Call("showNativeAd", index);
                 }
@@ -184,9 +184,9 @@ namespace TeltaNix.Bridge {
         }
 
         public void HideNativeAd(int index = 0) {
-            AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             if (androidJavaClass != null) {
-                AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
+                using AndroidJavaObject androidCurrentActivity = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
                 if (androidCurrentActivity != null) {
                     androidCurrentActivity.Call("hideNativeAd", index);
                 }
