@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class SceneJobsTests : EngineTest
+public class SceneTests : EngineTest
 {
     [Fact]
     public void EntryLoadsGame1ThroughTheLoadingScreen()

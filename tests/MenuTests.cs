@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class MenuJobsTests : EngineTest
+public class MenuTests : EngineTest
 {
     private static Menu AddMenu(string title, GameObject canvas, params MenuElement[] elements)
     {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class TweenJobsTests : EngineTest
+public class TweenTests : EngineTest
 {
     [Fact]
     public void HitEffectFadesInOnEachEnable()

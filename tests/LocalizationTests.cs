@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class LocalizationJobsTests : EngineTest
+public class LocalizationTests : EngineTest
 {
     private static Text LocalizedText(string key, string authored)
     {
