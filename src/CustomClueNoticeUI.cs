@@ -33,7 +33,7 @@ public class CustomClueNoticeUI : MonoBehaviour {
             Texture2D icon = (Texture2D)invItem.tex;
             imgInvItem.sprite = Sprite.Create(icon, new Rect(0f, 0f, icon.width, icon.height), new Vector2(0.5f, 0.5f));
 
-            imgInvItem.color = new Color(1f, 1f, 1f, 1f);
+            imgInvItem.color = Color.white;
             textNotice.text = string.Format(noticeForamt, invItem.altLabel);
         }else{
             imgInvItem.sprite = null;

@@ -39,7 +39,7 @@ public class CustomSoliloquyUI : Singleton<CustomSoliloquyUI> {
             line.text = string.Empty;
         }
 
-        mask.color = new Color(0f, 0f, 0f, 0f);
+        mask.color = Color.clear;
 
         mask.DOFade(alpha, 0.5f).OnComplete(
             () => {
