@@ -49,9 +49,8 @@ public class CustomInventoryUI : MonoBehaviour {
             buttonView.gameObject.SetActive(false);
             return;
         }
-        int invID = invItem.id;
         if(LocalizationManager.IsInstanceExists){
-            textContent.text = LocalizationManager.instance.GetLocalizedValue(string.Format("INVITEM_DETAIL_{0:D}", invID));
+            textContent.text = LocalizationManager.instance.GetLocalizedValue(string.Format("INVITEM_DETAIL_{0:D}", invItem.id));
         }
 
         // View is offered only for items with a use action list, matching the check in ViewItem.
