@@ -61,7 +61,7 @@ public class CustomSoliloquyUI : Singleton<CustomSoliloquyUI> {
     /// first.
     /// </summary>
     IEnumerator ShowLines(string keyPrefix){
-        int process = 0;
+        int lineIndex = 0;
         
         int i = 0;
         foreach (var line in lines)
@@ -69,7 +69,7 @@ public class CustomSoliloquyUI : Singleton<CustomSoliloquyUI> {
             line.text = string.Empty;
         }
 
-        string nextLine = GetLine(keyPrefix, process);
+        string nextLine = GetLine(keyPrefix, lineIndex);
         while(!string.IsNullOrEmpty(nextLine)){
             if(i >= lines.Length){
                 i = 0;
@@ -100,7 +100,7 @@ public class CustomSoliloquyUI : Singleton<CustomSoliloquyUI> {
             }
 
             i++;
-            nextLine = GetLine(keyPrefix, ++process);
+            nextLine = GetLine(keyPrefix, ++lineIndex);
         }
 
         // After the last line the marker appears and the text waits for a Skip; running stays true
@@ -123,8 +123,8 @@ public class CustomSoliloquyUI : Singleton<CustomSoliloquyUI> {
     /// The localization lookup gives back the key itself when nothing matches, so that case counts
     /// as the end of the lines.
     /// </summary>
-    private string GetLine(string prefix, int process){
-        string key = string.Format("{0}{1:D}", prefix, process);
+    private string GetLine(string prefix, int lineIndex){
+        string key = string.Format("{0}{1:D}", prefix, lineIndex);
         string localized = LocalizationManager.instance.GetLocalizedValue(key);
         if(!localized.Equals(key)){
             return localized;
